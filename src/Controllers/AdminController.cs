@@ -134,7 +134,7 @@ namespace MvcApplication1.Controllers
                 ViewBag.name1 = eRow.name;
                 ViewBag.desc = eRow.description;
             }
-            List<candidate> list = db.candidates.Where(n => n.Id == id).ToList<candidate>();
+            List<candidate> list = db.candidates.Where(n => n.electionId == id).ToList<candidate>();
             ViewBag.list = list;
             return View();
         }

@@ -117,9 +117,6 @@ namespace MvcApplication1.Controllers
                        var messagee = body;
                        var smtp = new SmtpClient
                        {
-                           Host = "smtp.gmail.com",
-                           Port = 587,
-                           EnableSsl = true,
                            DeliveryMethod = SmtpDeliveryMethod.Network,
                            UseDefaultCredentials = false,
                            Credentials = new NetworkCredential(senderemail.Address, password)
