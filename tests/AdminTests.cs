@@ -7,13 +7,7 @@ namespace Portal.Tests
         [Fact]
         public void AdminHomeLinksToEveryAdminPage()
         {
-            var admin = Site.Admin();
-            string home = admin.Get("/Admin/Index");
-            foreach (var action in new[] { "Block", "Message", "DeleteElection", "result", "Password" })
-            {
-                Assert.Contains("href=\"/Admin/" + action + "\"", home);
-                admin.Get("/Admin/" + action);
-            }
+            Site.Admin().LinksTo("/Admin/Index", "Admin", "Block", "Message", "DeleteElection", "result", "Password");
         }
 
         [Fact]

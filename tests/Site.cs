@@ -30,6 +30,17 @@ namespace Portal.Tests
             return response.Headers.Location?.OriginalString ?? response.Content.ReadAsStringAsync().Result;
         }
 
+        // The page links to each action of the controller, and each of those pages opens.
+        public void LinksTo(string page, string controller, params string[] actions)
+        {
+            string home = Get(page);
+            foreach (var action in actions)
+            {
+                Assert.Contains("href=\"/" + controller + "/" + action + "\"", home);
+                Get("/" + controller + "/" + action);
+            }
+        }
+
         public static Site User()
         {
             var site = new Site();

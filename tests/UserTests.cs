@@ -8,13 +8,7 @@ namespace Portal.Tests
         [Fact]
         public void UserHomeLinksToEveryUserPage()
         {
-            var user = Site.User();
-            string home = user.Get("/Default1/Home1");
-            foreach (var action in new[] { "Election", "ShowElections", "AddCandidate", "vote", "result", "Password", "Contact", "about" })
-            {
-                Assert.Contains("href=\"/Default1/" + action + "\"", home);
-                user.Get("/Default1/" + action);
-            }
+            Site.User().LinksTo("/Default1/Home1", "Default1", "Election", "ShowElections", "AddCandidate", "vote", "result", "Password", "Contact", "about");
         }
 
         [Fact]
