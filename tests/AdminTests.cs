@@ -51,15 +51,13 @@ namespace Portal.Tests
         {
             var user = Site.User();
             user.ElectionWithCandidates("First");
-            long id = user.Election("Second");
-            user.Post("/Default1/AddCandidate", "Name", "Zed", "symbol", "Star", "city", "Bath", "selector1", "male");
-            user.Post("/Default1/AddCandidate", "Name", "Yan", "symbol", "Moon", "city", "Ely", "selector1", "male");
-            Site.Sql("update candidates set count = 3 where electionId = $0 and name = 'Zed'", id);
+            long id = user.ElectionWithCandidates("Second");
+            Site.Sql("update candidates set count = 3 where electionId = $0 and name = 'Bob'", id);
             var admin = Site.Admin();
             Assert.Contains("href=\"/Admin/showresult?des=" + id + "%3ASecond\"", admin.Get("/Admin/result"));
             string result = admin.Get("/Admin/showresult?des=" + id + ":Second");
-            Assert.Contains("<td>Zed</td><td>Star</td><td>3</td>", result);
-            Assert.Contains("<td>Yan</td><td>Moon</td><td>0</td>", result);
+            Assert.Contains("<td>Bob</td><td>Tree</td><td>3</td>", result);
+            Assert.Contains("<td>Cat</td><td>Sun</td><td>0</td>", result);
             Assert.Equal(2, result.Split("<tr><td>").Length - 1);
         }
 
