@@ -39,6 +39,7 @@ namespace Portal.Tests
             long id = Site.User().ElectionWithCandidates("Doomed");
             var admin = Site.Admin();
             Assert.Contains("<td>Doomed</td>", admin.Get("/Admin/DeleteElection"));
+            Assert.Contains("<td>Doomed</td>", admin.Post("/Admin/Searchdel", "id1", "0"));
             string shown = admin.Post("/Admin/Searchdel", "id1", id.ToString());
             Assert.Contains("Delete Doomed?", shown);
             Assert.Contains((string)Site.Sql("select date from elections where Id = $0", id), shown);
@@ -49,11 +50,12 @@ namespace Portal.Tests
         [Fact]
         public void ShowresultListsExactlyThatElectionsCandidates()
         {
+            var admin = Site.Admin();
+            admin.Pages("/Admin/result");
             var user = Site.User();
             user.ElectionWithCandidates("First");
             long id = user.ElectionWithCandidates("Second");
             Site.Sql("update candidates set count = 3 where electionId = $0 and name = 'Bob'", id);
-            var admin = Site.Admin();
             Assert.Contains("href=\"/Admin/showresult?des=" + id + "%3ASecond\"", admin.Get("/Admin/result"));
             string result = admin.Get("/Admin/showresult?des=" + id + ":Second");
             Assert.Contains("<td>Bob</td><td>Tree</td><td>3</td>", result);

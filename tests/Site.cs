@@ -1,4 +1,5 @@
 using System.Net;
+using System.Text.RegularExpressions;
 using Microsoft.Data.Sqlite;
 using Xunit;
 
@@ -73,6 +74,23 @@ namespace Portal.Tests
             Post("/Default1/AddCandidate", "Name", "Bob", "symbol", "Tree", "city", "Leeds", "selector1", "male");
             Post("/Default1/AddCandidate", "Name", "Cat", "symbol", "Sun", "city", "York", "selector1", "female");
             return id;
+        }
+
+        // Pages with prev and next through 11 elections of this user's (5, 5, 1), then through 10 (5, 5).
+        public void Pages(string path)
+        {
+            Sql("delete from elections");
+            for (int i = 1; i <= 11; i++) Sql("insert into elections (name, userId) values ($0, $1)", "E" + i, Id);
+            Assert.Equal("E11 E6 E11 E6 E1 E1 E6", FirstOfEachPage(path, "next", "prev", "next", "next", "next", "prev"));
+            Sql("delete from elections where name = 'E11'");
+            Assert.Equal("E10 E5 E5", FirstOfEachPage(path, "next", "next"));
+        }
+
+        string FirstOfEachPage(string path, params string[] buttons)
+        {
+            string seen = Regex.Match(Get(path), ">(E\\d+)<").Groups[1].Value;
+            foreach (var button in buttons) seen += " " + Regex.Match(Post(path, "redirect", button), ">(E\\d+)<").Groups[1].Value;
+            return seen;
         }
 
         public static object Sql(string sql, params object[] values)

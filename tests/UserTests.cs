@@ -35,20 +35,12 @@ namespace Portal.Tests
         [Fact]
         public void ElectionsArePagedFiveAtATimeAndOneCanBeSelected()
         {
-            Site.Sql("delete from elections");
             var user = Site.User();
-            for (int i = 1; i <= 6; i++) user.Election("Election" + i);
-            string first = user.Get("/Default1/ShowElections");
-            Assert.Contains("Election2", first);
-            Assert.DoesNotContain(">Election1<", first);
-            string next = user.Post("/Default1/ShowElections", "redirect", "next");
-            Assert.Contains(">Election1<", next);
-            Assert.DoesNotContain("Election2", next);
-            Assert.Equal(first, user.Post("/Default1/ShowElections", "redirect", "prev"));
+            user.Pages("/Default1/ShowElections");
 
-            long id = (long)Site.Sql("select Id from elections where name = 'Election1'");
-            Assert.Contains("href=\"/Default1/SelectedElectionvote?des=" + id + "%3AElection1\"", next);
-            Assert.Contains("About Election1", user.Get("/Default1/SelectedElectionvote?des=" + id + ":Election1"));
+            long id = (long)Site.Sql("select Id from elections where name = 'E6'");
+            Assert.Contains("href=\"/Default1/SelectedElectionvote?des=" + id + "%3AE6\"", user.Get("/Default1/ShowElections"));
+            Assert.Contains("<h2>E6</h2>", user.Get("/Default1/SelectedElectionvote?des=" + id + ":E6"));
             user.Post("/Default1/AddCandidate", "Name", "Ann", "symbol", "Tree", "city", "Leeds", "selector1", "female");
             Assert.Equal(id, Site.Sql("select electionId from candidates where name = 'Ann' order by Id desc"));
         }
@@ -81,7 +73,7 @@ namespace Portal.Tests
             Site.Sql("update elections set date = $0 where Id = $1", DateTime.Today.ToString("dd/MM/yyyy", CultureInfo.InvariantCulture), id);
             string ballot = voter.Get("/Default1/vote");
             Assert.Contains("action=\"/Default1/cast_vote\"", ballot);
-            Assert.Contains("name=\"selector1\" value=\"" + bob + "\"", ballot);
+            Assert.Contains("name=\"selector1\" value=\"" + bob + "\" required", ballot);
             Assert.Contains("vote has been cast", voter.Post("/Default1/cast_vote", "selector1", bob.ToString()));
             Assert.Contains("You have already cast your vote !...", voter.Post("/Default1/cast_vote", "selector1", bob.ToString()));
             Assert.Equal(1L, Site.Sql("select count from candidates where Id = $0", bob));
@@ -92,6 +84,7 @@ namespace Portal.Tests
         public void ResultShowsEachCandidatesVotesAndTheTotal()
         {
             var user = Site.User();
+            user.Pages("/Default1/result");
             long id = user.ElectionWithCandidates("Council");
             Site.Sql("update candidates set count = 2 where electionId = $0 and name = 'Bob'", id);
             Assert.Contains("href=\"/Default1/showresult?des=" + id + "%3ACouncil\"", user.Get("/Default1/result"));

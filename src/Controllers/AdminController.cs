@@ -101,17 +101,17 @@ namespace MvcApplication1.Controllers
             string redirect = Request["redirect"];
             if (redirect.Equals("prev") && currentPageNo > 1)
             {
-                Session.Add("countresultad", (currentPageNo - 1));
+                Session.Add("countresultad", --currentPageNo);
             }
             
             int allNumberOfRecords = db.elections.Count();
             if (redirect.Equals("next"))
             {
                 if ((allNumberOfRecords % 5) > 0 && currentPageNo == (allNumberOfRecords / 5))
-                    currentPageNo = currentPageNo + 1;
-                if (currentPageNo <= (allNumberOfRecords / 5))
+                    Session.Add("countresultad", ++currentPageNo);
+                if (currentPageNo < (allNumberOfRecords / 5))
                     Session.Add("countresultad", (currentPageNo + 1));
-                if ((allNumberOfRecords % 5) == 0 || currentPageNo < (allNumberOfRecords / 5))
+                if (currentPageNo < (allNumberOfRecords / 5))
                     currentPageNo = currentPageNo + 1;
                           
             }
@@ -161,7 +161,8 @@ namespace MvcApplication1.Controllers
             int idInt = 0;
             int.TryParse(idEStr, out idInt);
             election bz = db.elections.Where(b => b.Id == idInt).SingleOrDefault();
-            db.elections.Remove(bz);
+            if (bz != null)
+                db.elections.Remove(bz);
             db.SaveChanges();
             return View(db.elections.ToList<election>());
         }
@@ -175,6 +176,8 @@ namespace MvcApplication1.Controllers
             int didInt = 0;
             int.TryParse(did,out didInt);
             election delElectionRow = db.elections.Where(n => n.Id==didInt).SingleOrDefault();
+            if (delElectionRow == null)
+                return View("DeleteElection", db.elections.ToList<election>());
             ViewBag.ename = delElectionRow.name;
             ViewBag.ecan = delElectionRow.candidates;
             ViewBag.edate = delElectionRow.date;

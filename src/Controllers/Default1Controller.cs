@@ -41,7 +41,7 @@ namespace MvcApplication1.Controllers
         public ActionResult addElection(election e)
         {
             DateTime pastDate = DateTime.Now;
-            string tomorrow = pastDate.AddDays(1).ToShortDateString();
+            string tomorrow = pastDate.AddDays(1).ToString("dd/MM/yyyy");
             string[] subs = tomorrow.Split(' ');
 
             e.date = subs[0];
@@ -75,7 +75,7 @@ namespace MvcApplication1.Controllers
             string buttonClicked = Request["redirect"];
             if (buttonClicked.Equals("prev") && num > 1)
             {
-                Session.Add("countPage", num - 1);
+                Session.Add("countPage", --num);
 
             }
             int count = db.elections.Count();
@@ -83,14 +83,14 @@ namespace MvcApplication1.Controllers
             {
                 if ((count % 5) > 0 && num == (count / 5))
                 {
-                    num++;
+                    Session.Add("countPage", ++num);
 
                 }
-                if (num <= (count / 5))
+                if (num < (count / 5))
                 {
                     Session.Add("countPage", (num + 1));
                 }
-                if ((count % 5) == 0 || num < (count / 5))
+                if (num < (count / 5))
                 {
                     num++;
                 }
@@ -154,7 +154,7 @@ namespace MvcApplication1.Controllers
                 string electionNum = Session["selectedElec"].ToString();
                 int.TryParse(electionNum, out num);
                 election e = db.elections.Where(n => n.Id == num).SingleOrDefault();
-                if (uc == e.userId)
+                if (e != null && uc == e.userId)
                 {
                     if (e != null)
                     {
@@ -199,7 +199,7 @@ namespace MvcApplication1.Controllers
             if (s != null && s.status.Equals("y"))
             {
                 election e = db.elections.Where(n => n.Id == electionid).SingleOrDefault();
-                if (e.date != DateTime.Now.ToString("dd/MM/yyyy"))
+                if (e == null || e.date != DateTime.Now.ToString("dd/MM/yyyy"))
                 {
                     return Content("<script language='javascript' type='text/javascript'>alert('You can not vote on this date !...');</script>");
                 }
@@ -216,6 +216,8 @@ namespace MvcApplication1.Controllers
                     v.voterId = voterid;
 
                     candidate ca = db.candidates.Where(n => n.Id == num && n.electionId == electionid).SingleOrDefault();
+                    if (ca == null)
+                        return Content("<script language='javascript' type='text/javascript'>alert('You can not cast Vote !...');</script>");
                     ca.count += 1;
 
 
@@ -247,7 +249,7 @@ namespace MvcApplication1.Controllers
             string buttonClicked1 = Request["redirect"];
             if (buttonClicked1.Equals("prev") && num > 1)
             {
-                Session.Add("countPageresult", num - 1);
+                Session.Add("countPageresult", --num);
 
             }
             int count = db.elections.Count();
@@ -255,14 +257,14 @@ namespace MvcApplication1.Controllers
             {
                 if ((count % 5) > 0 && num == (count / 5))
                 {
-                    num++;
+                    Session.Add("countPageresult", ++num);
 
                 }
-                if (num <= (count / 5))
+                if (num < (count / 5))
                 {
                     Session.Add("countPageresult", (num + 1));
                 }
-                if ((count % 5) == 0 || num < (count / 5))
+                if (num < (count / 5))
                 {
                     num++;
                 }
