@@ -110,9 +110,7 @@ namespace MvcApplication1.Controllers
                 if ((allNumberOfRecords % 5) > 0 && currentPageNo == (allNumberOfRecords / 5))
                     Session.Add("countresultad", ++currentPageNo);
                 if (currentPageNo < (allNumberOfRecords / 5))
-                    Session.Add("countresultad", (currentPageNo + 1));
-                if (currentPageNo < (allNumberOfRecords / 5))
-                    currentPageNo = currentPageNo + 1;
+                    Session.Add("countresultad", ++currentPageNo);
                           
             }
             List<election> resultad = db.elections.OrderByDescending(p => p.Id).Skip((currentPageNo-1)*5).Take(5).ToList();

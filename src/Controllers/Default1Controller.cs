@@ -88,11 +88,7 @@ namespace MvcApplication1.Controllers
                 }
                 if (num < (count / 5))
                 {
-                    Session.Add("countPage", (num + 1));
-                }
-                if (num < (count / 5))
-                {
-                    num++;
+                    Session.Add("countPage", ++num);
                 }
             }
 
@@ -156,10 +152,7 @@ namespace MvcApplication1.Controllers
                 election e = db.elections.Where(n => n.Id == num).SingleOrDefault();
                 if (e != null && uc == e.userId)
                 {
-                    if (e != null)
-                    {
-                        e.candidates = e.candidates + "1";
-                    }
+                    e.candidates = e.candidates + "1";
                     c.electionId = num;
                     c.count = 0;
 
@@ -262,11 +255,7 @@ namespace MvcApplication1.Controllers
                 }
                 if (num < (count / 5))
                 {
-                    Session.Add("countPageresult", (num + 1));
-                }
-                if (num < (count / 5))
-                {
-                    num++;
+                    Session.Add("countPageresult", ++num);
                 }
             }
 
