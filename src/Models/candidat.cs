@@ -1,5 +1,4 @@
 using System.ComponentModel.DataAnnotations;
-using ref1 =System.Web.Mvc;
 
 namespace MvcApplication1.Models
 {
