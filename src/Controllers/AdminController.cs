@@ -51,7 +51,7 @@ namespace MvcApplication1.Controllers
                 }
                 else
                 {
-                    sRow.status =("y");
+                    sRow.status = "y";
                 }
                 db.SaveChanges();
                 List<signup> user = db.signups.Where(n => n.Id >= selectedId).ToList<signup>();
@@ -77,7 +77,7 @@ namespace MvcApplication1.Controllers
             if (adminrow!=null && newConPass.Equals(newPass))
             {
               
-                adminrow.password = (newConPass);
+                adminrow.password = newConPass;
                 db.SaveChanges();
                 return Content("<script language='javascript' type='text/javascript'>alert('password has updated !');</script>");
             }
@@ -179,7 +179,6 @@ namespace MvcApplication1.Controllers
             ViewBag.ename = delElectionRow.name;
             ViewBag.ecan = delElectionRow.candidates;
             ViewBag.edate = delElectionRow.date;
-            signup userRow = db.signups.Where(n => n.Id == delElectionRow.userId).SingleOrDefault();
             return View(db.elections.ToList<election>());
         }
 }

@@ -53,7 +53,7 @@ namespace MvcApplication1.Controllers
                 Session.Add("email", email); // store session
                 Session.Add("name", s1.name);
                 Session.Add("userId", s1.Id);
-                if (("admin").Equals(s1.type))
+                if ("admin".Equals(s1.type))
                     return Redirect("~/Admin/Index");
                 else
                     return Redirect("~/Default1/Home1");
@@ -113,8 +113,6 @@ namespace MvcApplication1.Controllers
                        var senderemail = new MailAddress("noreply@voting-portal.example", "Voting Portal");
                        var recemail = new MailAddress(email);
                        var password = "YOUR_SMTP_PASSWORD";
-                       var sub = subject;
-                       var messagee = body;
                        var smtp = new SmtpClient
                        {
                            DeliveryMethod = SmtpDeliveryMethod.Network,
@@ -122,11 +120,11 @@ namespace MvcApplication1.Controllers
                            Credentials = new NetworkCredential(senderemail.Address, password)
                        };
 
-                       ViewBag.pass = sub;
+                       ViewBag.pass = subject;
                        using (var message = new MailMessage(senderemail, recemail)
                        {
-                           Subject = sub,
-                           Body = messagee
+                           Subject = subject,
+                           Body = body
                        })
                        {
                            smtp.Send(message);
