@@ -40,11 +40,7 @@ namespace MvcApplication1.Controllers
         [HttpPost]
         public ActionResult addElection(election e)
         {
-            DateTime pastDate = DateTime.Now;
-            string tomorrow = pastDate.AddDays(1).ToString("dd/MM/yyyy");
-            string[] subs = tomorrow.Split(' ');
-
-            e.date = subs[0];
+            e.date = DateTime.Now.AddDays(1).ToString("dd/MM/yyyy");
             e.candidates = "0";
             e.userId = (int)Session["userId"];
             signup s = db.signups.Where(n => n.Id == e.userId).SingleOrDefault();
