@@ -29,8 +29,8 @@ namespace MvcApplication1.Controllers
         public ActionResult Block()
         {
            
-            List<signup> user = db.signups.Where(n => n.Id > 0 && n.Id < 15).ToList<signup>();
-            ViewBag.block = user;
+            List<signup> users = db.signups.Where(n => n.Id > 0 && n.Id < 15).ToList<signup>();
+            ViewBag.block = users;
             return View();
         }
         [HttpPost]
@@ -54,8 +54,8 @@ namespace MvcApplication1.Controllers
                     sRow.status = "y";
                 }
                 db.SaveChanges();
-                List<signup> user = db.signups.Where(n => n.Id >= selectedId).ToList<signup>();
-                ViewBag.block = user;
+                List<signup> users = db.signups.Where(n => n.Id >= selectedId).ToList<signup>();
+                ViewBag.block = users;
                
             }
             return View();
@@ -158,9 +158,9 @@ namespace MvcApplication1.Controllers
             string idEStr = Session["dId"].ToString();
             int idInt = 0;
             int.TryParse(idEStr, out idInt);
-            election bz = db.elections.Where(b => b.Id == idInt).SingleOrDefault();
-            if (bz != null)
-                db.elections.Remove(bz);
+            election delElectionRow = db.elections.Where(b => b.Id == idInt).SingleOrDefault();
+            if (delElectionRow != null)
+                db.elections.Remove(delElectionRow);
             db.SaveChanges();
             return View(db.elections.ToList<election>());
         }

@@ -141,12 +141,12 @@ namespace MvcApplication1.Controllers
                 c.symbol = c1.symbol;
                 c.city = c1.city;
 
-                int uc = (int)Session["userId"];
+                int userId = (int)Session["userId"];
                 int num = 0;
                 string electionNum = Session["selectedElec"].ToString();
                 int.TryParse(electionNum, out num);
                 election e = db.elections.Where(n => n.Id == num).SingleOrDefault();
-                if (e != null && uc == e.userId)
+                if (e != null && userId == e.userId)
                 {
                     e.candidates = e.candidates + "1";
                     c.electionId = num;
@@ -176,8 +176,8 @@ namespace MvcApplication1.Controllers
         {
             int voterid = (int)Session["userId"];
             int electionid = 0;
-            string de = Session["selectedElec"].ToString();
-            int.TryParse(de, out electionid);
+            string electionNum = Session["selectedElec"].ToString();
+            int.TryParse(electionNum, out electionid);
             vote v1 = db.votes.Where(n => n.voterId == voterid && n.electionId == electionid).SingleOrDefault();
             if (v1 != null)
             {
